@@ -48,6 +48,7 @@ public class BuyCarMenu : MonoBehaviour
         }
 
         int startScreen = PlayerPrefs.GetInt("activeCar", 0);
+        index = startScreen;
         // Opens on the last chosen car; the others are drawn at 70% scale so the selected one
         // stands out.
         hss.StartingScreen = startScreen;

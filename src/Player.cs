@@ -1,0 +1,11 @@
+using UnityEngine;
+
+public class Player : MonoBehaviour
+{
+    public BarrierEffect barrier;
+
+    public void enableBarrier(bool enable)
+    {
+        barrier.EnableEffect(enable);
+    }
+}
