@@ -272,7 +272,6 @@ public class Rigidbody2D : Component
 {
     public Vector2 velocity;
     public float angularVelocity;
-    public float mass = 1;
 
     public float rotation
     {
@@ -286,7 +285,7 @@ public class Rigidbody2D : Component
         set => transform.position = new Vector3(value.x, value.y, transform.position.z);
     }
 
-    public void AddForce(Vector2 force) => velocity += force * (Time.deltaTime / mass);
+    public void AddForce(Vector2 force) => velocity += force * Time.deltaTime;
 
     public void MoveRotation(float angle) => rotation = angle;
 
