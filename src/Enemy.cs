@@ -28,7 +28,7 @@ public class Enemy : MonoBehaviour
         GameObject go = GameObject.FindGameObjectWithTag("Player");
         if (go != null)
         {
-            target = GameObject.FindGameObjectWithTag("Player").GetComponent<Transform>();
+            target = go.GetComponent<Transform>();
             targetRb = target.gameObject.GetComponent<Rigidbody2D>();
         }
     }

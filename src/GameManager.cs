@@ -82,7 +82,7 @@ public class GameManager : MonoBehaviour
 
         // The saved car choice must be a valid index into playerPrefabs.
         int activeCarIndex = PlayerPrefs.GetInt("activeCar", 0);
-        player = Instantiate(playerPrefabs[activeCarIndex], new Vector3(0f, 0f, -0.18414f), Quaternion.Euler(0, 0, 0)) as GameObject;
+        player = Instantiate(playerPrefabs[activeCarIndex], new Vector3(0f, 0f, -0.18414f), Quaternion.Euler(0, 0, 0));
 
 
         // The first cop comes after 1 s, then one every 3 s until GameEnd cancels it.
@@ -107,7 +107,7 @@ public class GameManager : MonoBehaviour
             Vector3 spawnPos = Camera.main.ViewportToWorldPoint(spawnPosViewport);
             // This z matches the player's and the other pickups', so all play objects share one
             // depth.
-            enemyList.Add(Instantiate(enemyPrefab, new Vector3(spawnPos.x, spawnPos.y, -0.1841402f), new Quaternion(0, 0, 0, 0)) as GameObject);
+            enemyList.Add(Instantiate(enemyPrefab, new Vector3(spawnPos.x, spawnPos.y, -0.1841402f), new Quaternion(0, 0, 0, 0)));
         }
     }
 
@@ -183,7 +183,7 @@ public class GameManager : MonoBehaviour
             float[] yValues = { Random.Range(-1f, -1.9f), Random.Range(1.1f, 2f) };
             Vector3 spawnPosViewport = new Vector3(xValues[Random.Range(0, xValues.Length)], yValues[Random.Range(0, yValues.Length)], 0);
             Vector3 spawnPos = Camera.main.ViewportToWorldPoint(spawnPosViewport);
-            barrierObj = Instantiate(barrierPrefab, new Vector3(spawnPos.x, spawnPos.y, -0.1841402f), new Quaternion(0, 0, 0, 0)) as GameObject;
+            barrierObj = Instantiate(barrierPrefab, new Vector3(spawnPos.x, spawnPos.y, -0.1841402f), new Quaternion(0, 0, 0, 0));
         }
     }
 
@@ -196,7 +196,7 @@ public class GameManager : MonoBehaviour
             Vector3 spawnPosViewport = new Vector3(xValues[Random.Range(0, xValues.Length)], yValues[Random.Range(0, yValues.Length)], 0);
             Vector3 spawnPos = Camera.main.ViewportToWorldPoint(spawnPosViewport);
 
-            coinObj = Instantiate(coinPrefab, new Vector3(spawnPos.x, spawnPos.y, -0.1841402f), new Quaternion(0, 0, 0, 0)) as GameObject;
+            coinObj = Instantiate(coinPrefab, new Vector3(spawnPos.x, spawnPos.y, -0.1841402f), new Quaternion(0, 0, 0, 0));
         }
     }
 
