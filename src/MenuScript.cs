@@ -17,13 +17,13 @@ public class MenuScript : MonoBehaviour
     {
         // With no saved time, the default is an hour ago, so the free coin button shows on first
         // launch.
-        string aa = PlayerPrefs.GetString("lastAwardTime", DateTime.UtcNow.AddHours(-1).ToString());
-        Debug.Log(aa);
+        string lastAwardTime = PlayerPrefs.GetString("lastAwardTime", DateTime.UtcNow.AddHours(-1).ToString());
+        Debug.Log(lastAwardTime);
         // The button comes back one minute after the last saved award time; the saved string must
         // parse back with DateTime.Parse.
-        DateTime lastAwardTime = DateTime.Parse(aa).AddMinutes(1);
+        DateTime nextAwardTime = DateTime.Parse(lastAwardTime).AddMinutes(1);
 
-        if (lastAwardTime < DateTime.UtcNow)
+        if (nextAwardTime < DateTime.UtcNow)
         {
             freeCoin.SetActive(true);
         }
