@@ -82,7 +82,7 @@ public class BuyCarMenu : MonoBehaviour
         price.SetActive(true);
     }
 
-    private void showNotEnaughCoin()
+    private void showNotEnoughCoin()
     {
         locked.SetActive(true);
         playBtn.SetActive(false);
@@ -128,19 +128,19 @@ public class BuyCarMenu : MonoBehaviour
         }
         else if(carMap[index] > GameManager.instance.coin)
         {
-            showNotEnaughCoin();
+            showNotEnoughCoin();
         }
     }
 
     public void BuyCar()
     {
-        int tasteToSpend = carMap[index];
+        int coinsToSpend = carMap[index];
 
         // Does nothing when coins fall short; a buy marks the car owned, saves it once in the list
         // and makes it active.
-        if(tasteToSpend <= GameManager.instance.coin)
+        if(coinsToSpend <= GameManager.instance.coin)
         {
-            GameManager.instance.CoinSpend(tasteToSpend);
+            GameManager.instance.CoinSpend(coinsToSpend);
             carMap[index] = 0;
             showPlay();
             string[] str_cars = PlayerPrefs.GetString("cars", "0").Split('|');

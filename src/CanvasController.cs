@@ -21,7 +21,7 @@ public class CanvasController : MonoBehaviour
         menu.gameObject.SetActive(!active);
     }
 
-    public void updateNoAdd(bool boughtNoAd)
+    public void updateNoAd(bool boughtNoAd)
     {
         menu.buyNoAdBtn.SetActive(!boughtNoAd);
     }

@@ -30,10 +30,10 @@ public class CarPhysics : MonoBehaviour
 
         // Keyboard or stick input wins; the on-screen wheel is read only when the axis is exactly
         // 0. Negated so right input turns clockwise.
-        float a = -Input.GetAxis("Horizontal");
-        if(a == 0)
+        float turn = -Input.GetAxis("Horizontal");
+        if(turn == 0)
         {
-            a = -wheel.GetClampedValue();
+            turn = -wheel.GetClampedValue();
         }
 
 
@@ -44,11 +44,11 @@ public class CarPhysics : MonoBehaviour
         if (dotprod >= 0)
         {
             // rotate car
-            rb.rotation += a * steering * (rb.velocity.magnitude / 5.0f);
+            rb.rotation += turn * steering * (rb.velocity.magnitude / 5.0f);
         }
         else
         {
-            rb.rotation -= a * steering * (rb.velocity.magnitude / 5.0f);
+            rb.rotation -= turn * steering * (rb.velocity.magnitude / 5.0f);
 
         }
 

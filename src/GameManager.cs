@@ -35,7 +35,7 @@ public class GameManager : MonoBehaviour
     /// Updates the UI and keeps the flag GameEnd checks before requesting an ad.
     /// </summary>
     public void updateBoughtNoAd(bool boughtNoAd) {
-        this.canvasController.updateNoAdd(boughtNoAd);
+        this.canvasController.updateNoAd(boughtNoAd);
         this.boughtNoAd = boughtNoAd;
     }
 
