@@ -144,13 +144,13 @@ public class BuyCarMenu : MonoBehaviour
             carMap[index] = 0;
             showPlay();
             string[] str_cars = PlayerPrefs.GetString("cars", "0").Split('|');
-            List<string> l = new List<string>(str_cars);
+            List<string> ownedCars = new List<string>(str_cars);
             // Avoids saving the same index twice when a car is bought again.
-            if (!l.Contains(index.ToString()))
+            if (!ownedCars.Contains(index.ToString()))
             {
-                l.Add(index.ToString());
+                ownedCars.Add(index.ToString());
             }
-            PlayerPrefs.SetString("cars", string.Join("|", l.ToArray()));
+            PlayerPrefs.SetString("cars", string.Join("|", ownedCars.ToArray()));
             PlayerPrefs.SetInt("activeCar", index);
         }
     }
