@@ -79,7 +79,7 @@ public class CarPhysics : MonoBehaviour
         var relativeForceVector = (forceVector.normalized * -1) * (relativeForce * 10); //friction, fr = uF => u = 1. Magnitude of friction = masscar * 9.8 as gravity affects. 
         Debug.DrawLine(rb.position, rb.GetRelativePoint(relativeForceVector), Color.red);
         // add the relative force >>> can be treated as a force at that point "GetRelativePoint" hence the application 
-        rb.AddForce(relativeForceVector * 10); // divide by mass, F/m = a, assumes 1kg only when using addforce(maybe?) the units for unity are really weird, based on the smaller unit perhaps?
+        rb.AddForce(rb.GetRelativeVector(relativeForceVector) * 10); // divide by mass, F/m = a, assumes 1kg only when using addforce(maybe?) the units for unity are really weird, based on the smaller unit perhaps?
     }
 
 }

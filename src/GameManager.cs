@@ -209,6 +209,8 @@ public class GameManager : MonoBehaviour
         CancelInvoke("SpawnEnemy");
         CancelInvoke("SpawnCoin");
         CancelInvoke("SpawnBarrier");
+        CancelInvoke("DisableBarrier");
+        barrierEnable = false;
 
 
         Invoke("ActivateUI", 1f);

@@ -93,6 +93,7 @@ public class GameTests
         Scene.Command("play");
         float heading = Heading;
         Scene.Command("steer 1");
+        Scene.Command("wait 0.5");
         Assert.True(Heading < heading);
         Scene.Command("steer 0");
         heading = Heading;
